@@ -64,7 +64,7 @@ namespace brivaBex.Export
                 return;
             }
 
-            Polygon polygon = new Polygon();
+            System.Windows.Shapes.Polygon polygon = new System.Windows.Shapes.Polygon();
             canvas.Children.Add(polygon);
             SetShapeOptions(polygon, clip, shadow);
 
