@@ -208,17 +208,26 @@ namespace PdfFileWriter
             SetPaintOp(PaintOp.Stroke);
         }
 
-        /// <summary>
-        /// Paints the shading over the whole of the current clip.
-        /// </summary>
         public void DrawShading(PdfAxialShading shading)
         {
-            Operator(Use(shading) + " sh");
+            Shade(shading);
         }
 
         public void DrawShading(PdfRadialShading shading)
         {
+            Shade(shading);
+        }
+
+        /// <summary>
+        /// Paints the shading over the whole of the current clip in its own opaque colours, whatever
+        /// alpha the last fill colour set.
+        /// </summary>
+        private void Shade(PdfShading shading)
+        {
+            SaveGraphicsState();
+            Operator(Use(Document.AlphaState("ca", 255)) + " gs");
             Operator(Use(shading) + " sh");
+            RestoreGraphicsState();
         }
 
         /// <summary>
