@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using Xunit;
+
+namespace brivaBex.Export.Tests
+{
+    /// <summary>
+    /// Posts to the pages as the browser does; host/start serves them and the mail server.
+    /// </summary>
+    public class PageTests
+    {
+        private const string Site = "http://127.0.0.1:8080/";
+
+        private static HttpResponseMessage Post(string canvas)
+        {
+            using (var client = new HttpClient())
+            {
+                var form = new FormUrlEncodedContent(new[] { new KeyValuePair<string, string>("canvas", canvas) });
+                return client.PostAsync(Site + "Default.aspx", form).Result;
+            }
+        }
+
+        [Fact]
+        public void AnswersACanvasWithTheFileAsAnAttachment()
+        {
+            HttpResponseMessage response = Post(@"{width:40,height:30,type:'application/pdf',fileName:'sales;#39;s.pdf',
+                shapes:[{type:'rectangle',x:0,y:0,width:20,height:30,fillStyle:'red'}]}");
+
+            Assert.Equal("application/pdf", response.Content.Headers.ContentType.MediaType);
+            Assert.Equal("attachment; filename=sales's.pdf", string.Join(",", response.Content.Headers.GetValues("Content-Disposition")));
+            RenderedPdf pdf = RenderedPdf.Render(response.Content.ReadAsByteArrayAsync().Result);
+            pdf.AssertColor(Color.Red, 10, 15);
+            pdf.AssertColor(Color.White, 30, 15);
+        }
+
+        [Fact]
+        public void MailsTheErrorAndServesThePageWhenTheExportThrows()
+        {
+            string canvas = "{\"width\":10,\"height\":10,\"type\":\"application/pdf\",\"fileName\":\"" + Guid.NewGuid() + "\",\"shapes\":[{\"type\":\"bogus\"}]}";
+            HttpResponseMessage response = Post(canvas);
+
+            Assert.Equal("text/html", response.Content.Headers.ContentType.MediaType);
+            Assert.Contains("id=\"form1\"", response.Content.ReadAsStringAsync().Result);
+            string mail = null;
+            for (int i = 0; i < 50 && mail == null; i++)
+            {
+                Thread.Sleep(100);
+                mail = MailLog().Split(new[] { "---------- MESSAGE FOLLOWS ----------" }, StringSplitOptions.None)
+                    .FirstOrDefault(m => m.Contains(canvas));
+            }
+            Assert.NotNull(mail);
+            Assert.Contains("To: support@chart-vendor.example", mail);
+            Assert.Contains("Message: Unspecified shape.", mail);
+        }
+
+        [Fact]
+        public void ServesTheEmptyPagesWithoutACanvas()
+        {
+            using (var client = new HttpClient())
+            {
+                foreach (string page in new[] { "Default.aspx", "WebForm1.aspx" })
+                {
+                    HttpResponseMessage response = client.GetAsync(Site + page).Result;
+                    Assert.Equal(200, (int)response.StatusCode);
+                    Assert.Contains("<form method=\"post\" action=\"" + page + "\" id=\"form1\">", response.Content.ReadAsStringAsync().Result);
+                }
+            }
+        }
+
+        private static string MailLog()
+        {
+            var folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(folder.FullName, "host")))
+            {
+                folder = folder.Parent;
+            }
+            return File.ReadAllText(Path.Combine(folder.FullName, "host", "run", "mail.log"));
+        }
+    }
+}
