@@ -89,9 +89,7 @@ namespace brivaBex.Export
 
             var arcSegment = new ArcSegment();          
             
-            // The end point is offset by 5 on both axes, so the drawn end is not the point
-            // computed above.
-            arcSegment.Point = new System.Windows.Point(x+5,y+5);
+            arcSegment.Point = new System.Windows.Point(x,y);
             arcSegment.Size = new System.Windows.Size(Radius, Radius);            
             // RotationAngle rotates the ellipse axes; with equal radii it has no visible effect.
             arcSegment.RotationAngle = (EndAngle - StartAngle);
@@ -121,22 +119,20 @@ namespace brivaBex.Export
                 double r = System.Math.Max(0, this.Radius);
                 double d = 2.0 * r;
 
-                double x = this.X;
-                double y = this.Y;
+                double x = this.X - r;
+                double y = this.Y - r;
                 double sweepStart = RadianToDegree(this.StartAngle);
                 double sweepEnd = RadianToDegree(this.EndAngle);                                                
                 double sweep = sweepEnd - sweepStart;
 
-                // The centre X, Y is passed where the rectangle corner is expected;
-                // AppendPartialArcQuadrant adds the radius to it, so the arc centre ends up one
-                // radius right and below.
+                // AppendPartialArc takes the corner of the arc's bounding square.
                 this.AppendPartialArc(
                     contents,
                     x, y, d, d,
                     sweepStart,
                     sweep,
                     Arc.PathStart.MoveTo1st,
-                    new System.Windows.Media.Matrix()
+                    System.Windows.Media.Matrix.Identity
                     );
 
                 contents.SetPaintOp(PaintOp.Stroke);

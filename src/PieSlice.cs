@@ -153,7 +153,7 @@ namespace brivaBex.Export
             double x = X - innerRadius;
             double y = Y - innerRadius;
             AppendPartialArc(contents, x, y, diam, diam,
-                startAngle, r, PathStart.MoveTo1st, new System.Windows.Media.Matrix());
+                startAngle, r, PathStart.MoveTo1st, System.Windows.Media.Matrix.Identity);
 
             if (InnerRadius.HasValue)
             {
@@ -167,7 +167,7 @@ namespace brivaBex.Export
                 // Inner arc is traced backwards from the end angle with a negative sweep so the
                 // outline stays one continuous loop.
                 AppendPartialArc(contents, x, y, diam, diam,
-                    endAngle, -r, PathStart.LineTo1st, new System.Windows.Media.Matrix());
+                    endAngle, -r, PathStart.LineTo1st, System.Windows.Media.Matrix.Identity);
             }
             else
             {
