@@ -101,8 +101,10 @@ namespace brivaBex.Export
 
         public override void Render(PdfFileWriter.PdfContents contents)
         {
-            // Only a stroke is drawn, so no stroke options means nothing to emit; Visible is not
-            // checked on this path.
+            if (!Visible)
+                return;
+
+            // Only a stroke is drawn, so no stroke options means nothing to emit.
             if (!SetPdfStrokeOptions(contents))
                 return;
 
