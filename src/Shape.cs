@@ -352,9 +352,7 @@ namespace brivaBex.Export
         public FillContext SetPdfFillOptions(PdfContents contents, object fillStyle)
         {
             FillContext fctx = null;
-            // The property FillStyle is checked here while the fillStyle argument is what gets
-            // used.
-            if (FillStyle == null)
+            if (fillStyle == null)
             {
                 return fctx;
             }                        
@@ -455,9 +453,10 @@ namespace brivaBex.Export
             else
             {
                 // Same curve construction as AddCurveSegments, written as PDF path operators; the
-                // closed case also changes the caller's list.
+                // closed case works on a copy, so that the caller's list can be drawn again.
                 if (closed)
                 {
+                    pts = new List<double>(pts);
                     pts.AddRange(new double[] { pts[0], pts[1], pts[2], pts[3] });
                     pts.Insert(0, pts[n - 1]);
                     pts.Insert(0, pts[n - 1]);
