@@ -63,5 +63,13 @@ namespace brivaBex.Export
 
             //the graphics state is restored after drawing all the clipped shapes
         }
+
+        /// <summary>
+        /// A clip draws no figure, so it casts no shadow.
+        /// </summary>
+        public override void RenderShadow(PdfContents contents)
+        {
+            Render(contents);
+        }
     }
 }

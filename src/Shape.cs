@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using PdfFileWriter;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
@@ -531,9 +532,28 @@ namespace brivaBex.Export
         {
         }
 
-        //this needs to be implemented by subclasses for rendering shadow
+        /// <summary>
+        /// Renders the shape while shadows are on, as the canvas path does: where ShadowColor is not
+        /// the "no shadow" marker, the same figure in ShadowColor, moved by the shadow offsets, and
+        /// then the shape itself.
+        /// </summary>
         public virtual void RenderShadow(PdfContents contents)
         {
+            if (ShadowColor != "rgba(0, 0, 0, 0)")
+            {
+                // The figure is a copy whose colour styles (fill, stroke and a stock's price
+                // styles), where set, are all ShadowColor.
+                Shape shadow = (Shape)MemberwiseClone();
+                foreach (var style in GetType().GetProperties().Where(p => p.Name.EndsWith("Style") && p.GetValue(this) != null))
+                {
+                    style.SetValue(shadow, ShadowColor);
+                }
+                contents.SaveGraphicsState();
+                contents.Translate(ShadowOffsetX, ShadowOffsetY);
+                shadow.Render(contents);
+                contents.RestoreGraphicsState();
+            }
+            Render(contents);
         }
     }
 }

@@ -74,11 +74,14 @@ namespace brivaBex.Export.Tests
         {
             RenderedPdf pdf = RenderedPdf.Export(@"{width:200,height:100,shapes:[
                 {type:'shadows',renderShadows:true},
+                {type:'clip',x:0,y:0,width:200,height:100,shadowColor:'blue',shadowOffsetX:10,shadowOffsetY:20},
                 {type:'rectangle',x:10,y:10,width:40,height:40,fillStyle:'red',shadowColor:'blue',shadowOffsetX:10,shadowOffsetY:20},
                 {type:'rectangle',x:70,y:10,width:40,height:40,fillStyle:'red'},
+                {type:'resetClip'},
                 {type:'shadows',renderShadows:false},
                 {type:'rectangle',x:130,y:10,width:40,height:40,fillStyle:'red',shadowColor:'blue',shadowOffsetX:10,shadowOffsetY:20}]}");
 
+            pdf.AssertColor(Color.Red, 30, 12);
             pdf.AssertColor(Color.Red, 30, 30);
             pdf.AssertColor(Color.Blue, 55, 65);
             pdf.AssertColor(Color.Blue, 30, 65);
