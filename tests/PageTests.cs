@@ -4,7 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace brivaBex.Export.Tests
@@ -16,40 +16,40 @@ namespace brivaBex.Export.Tests
     {
         private const string Site = "http://127.0.0.1:8080/";
 
-        private static HttpResponseMessage Post(string canvas)
+        private static async Task<HttpResponseMessage> Post(string canvas)
         {
             using (var client = new HttpClient())
             {
                 var form = new FormUrlEncodedContent(new[] { new KeyValuePair<string, string>("canvas", canvas) });
-                return client.PostAsync(Site + "Default.aspx", form).Result;
+                return await client.PostAsync(Site + "Default.aspx", form);
             }
         }
 
         [Fact]
-        public void AnswersACanvasWithTheFileAsAnAttachment()
+        public async Task AnswersACanvasWithTheFileAsAnAttachment()
         {
-            HttpResponseMessage response = Post(@"{width:40,height:30,type:'application/pdf',fileName:'sales;#39;s.pdf',
+            HttpResponseMessage response = await Post(@"{width:40,height:30,type:'application/pdf',fileName:'sales;#39;s.pdf',
                 shapes:[{type:'rectangle',x:0,y:0,width:20,height:30,fillStyle:'red'}]}");
 
             Assert.Equal("application/pdf", response.Content.Headers.ContentType.MediaType);
             Assert.Equal("attachment; filename=sales's.pdf", string.Join(",", response.Content.Headers.GetValues("Content-Disposition")));
-            RenderedPdf pdf = RenderedPdf.Render(response.Content.ReadAsByteArrayAsync().Result);
+            RenderedPdf pdf = RenderedPdf.Render(await response.Content.ReadAsByteArrayAsync());
             pdf.AssertColor(Color.Red, 10, 15);
             pdf.AssertColor(Color.White, 30, 15);
         }
 
         [Fact]
-        public void MailsTheErrorAndServesThePageWhenTheExportThrows()
+        public async Task MailsTheErrorAndServesThePageWhenTheExportThrows()
         {
             string canvas = "{\"width\":10,\"height\":10,\"type\":\"application/pdf\",\"fileName\":\"" + Guid.NewGuid() + "\",\"shapes\":[{\"type\":\"bogus\"}]}";
-            HttpResponseMessage response = Post(canvas);
+            HttpResponseMessage response = await Post(canvas);
 
             Assert.Equal("text/html", response.Content.Headers.ContentType.MediaType);
-            Assert.Contains("id=\"form1\"", response.Content.ReadAsStringAsync().Result);
+            Assert.Contains("id=\"form1\"", await response.Content.ReadAsStringAsync());
             string mail = null;
             for (int i = 0; i < 50 && mail == null; i++)
             {
-                Thread.Sleep(100);
+                await Task.Delay(100);
                 mail = MailLog().Split(new[] { "---------- MESSAGE FOLLOWS ----------" }, StringSplitOptions.None)
                     .FirstOrDefault(m => m.Contains(canvas));
             }
@@ -59,15 +59,15 @@ namespace brivaBex.Export.Tests
         }
 
         [Fact]
-        public void ServesTheEmptyPagesWithoutACanvas()
+        public async Task ServesTheEmptyPagesWithoutACanvas()
         {
             using (var client = new HttpClient())
             {
                 foreach (string page in new[] { "Default.aspx", "WebForm1.aspx" })
                 {
-                    HttpResponseMessage response = client.GetAsync(Site + page).Result;
+                    HttpResponseMessage response = await client.GetAsync(Site + page);
                     Assert.Equal(200, (int)response.StatusCode);
-                    Assert.Contains("<form method=\"post\" action=\"" + page + "\" id=\"form1\">", response.Content.ReadAsStringAsync().Result);
+                    Assert.Contains("<form method=\"post\" action=\"" + page + "\" id=\"form1\">", await response.Content.ReadAsStringAsync());
                 }
             }
         }
