@@ -75,18 +75,19 @@ namespace brivaBex.Export
             catch (Exception ex)
             {
                 // Send an email message with the error.
-                MailMessage mailMsg = new MailMessage("export-errors@chart-sender.example", "support@chart-vendor.example");
+                using (MailMessage mailMsg = new MailMessage("export-errors@chart-sender.example", "support@chart-vendor.example"))
+                using (var smtpClient = new SmtpClient())
+                {
+                    mailMsg.Subject = "www.chart-vendor.example File Export - Exception raised";
+                    mailMsg.IsBodyHtml = true;
+                    mailMsg.Body = string.Format(
+                        "Message: {0}<br/><br/><br/> InnerException: {1}<br/><br/><br/> Json: {2}",
+                        HttpUtility.HtmlEncode(ex.Message),
+                        HttpUtility.HtmlEncode(ex.InnerException),
+                        HttpUtility.HtmlEncode(canvas));
 
-                mailMsg.Subject = "www.chart-vendor.example File Export - Exception raised";
-                mailMsg.IsBodyHtml = true;
-                mailMsg.Body = string.Format(
-                    "Message: {0}<br/><br/><br/> InnerException: {1}<br/><br/><br/> Json: {2}",
-                    ex.Message,
-                    ex.InnerException,
-                    canvas);
-
-                var smtpClient = new SmtpClient();
-                smtpClient.Send(mailMsg);                               
+                    smtpClient.Send(mailMsg);                               
+                }
             }
 
             if (ImageBuffer == null)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Xunit;
@@ -41,7 +42,8 @@ namespace brivaBex.Export.Tests
         [Fact]
         public async Task MailsTheErrorAndServesThePageWhenTheExportThrows()
         {
-            string canvas = "{\"width\":10,\"height\":10,\"type\":\"application/pdf\",\"fileName\":\"" + Guid.NewGuid() + "\",\"shapes\":[{\"type\":\"bogus\"}]}";
+            string id = Guid.NewGuid().ToString();
+            string canvas = "{\"width\":10,\"height\":10,\"type\":\"application/pdf\",\"fileName\":\"R&D " + id + "\",\"shapes\":[{\"type\":\"bogus\"}]}";
             HttpResponseMessage response = await Post(canvas);
 
             Assert.Equal("text/html", response.Content.Headers.ContentType.MediaType);
@@ -51,11 +53,13 @@ namespace brivaBex.Export.Tests
             {
                 await Task.Delay(100);
                 mail = MailLog().Split(new[] { "---------- MESSAGE FOLLOWS ----------" }, StringSplitOptions.None)
-                    .FirstOrDefault(m => m.Contains(canvas));
+                    .FirstOrDefault(m => m.Contains(id));
             }
             Assert.NotNull(mail);
             Assert.Contains("To: support@chart-vendor.example", mail);
             Assert.Contains("Message: Unspecified shape.", mail);
+            // The HTML body shows the JSON as the text that it is.
+            Assert.Contains("Json: " + WebUtility.HtmlEncode(canvas), mail);
         }
 
         [Fact]
