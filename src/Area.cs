@@ -152,7 +152,7 @@ namespace brivaBex.Export
             if (SetPdfStrokeOptions(contents))
             {
                 // The stroke outlines the whole closed area, baseline included.
-                DrawFigure(contents, PdfFileWriter.PaintOp.Stroke);
+                DrawFigure(contents, PdfFileWriter.PaintOp.CloseStroke);
             }
         }
 

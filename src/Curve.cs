@@ -71,6 +71,9 @@ namespace brivaBex.Export
             if (!Visible)
                 return;
 
+            if (Pts.Count < 2)
+                return;
+
             PdfFileWriter.PaintOp paintOp;
 
             // An open curve gets no fill pass, so only the stroke options decide whether anything
@@ -80,7 +83,6 @@ namespace brivaBex.Export
                 if (SetPdfStrokeOptions(contents))
                 {
                     DrawFigure(contents, PdfFileWriter.PaintOp.Stroke);
-                    contents.SetPaintOp(PdfFileWriter.PaintOp.Stroke);
                 }
             }
             else

@@ -33,8 +33,8 @@ namespace brivaBex.Export
             brush.GradientOrigin = new Point(X0, Y0);
             brush.Center = new Point(X1, Y1);
 
-            brush.RadiusX = 0.5;
-            brush.RadiusY = 0.5;
+            brush.RadiusX = 0.5 * R1;
+            brush.RadiusY = 0.5 * R1;
 
             brush.GradientStops = GetGradientStops();
 

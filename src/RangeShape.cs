@@ -48,6 +48,10 @@ namespace brivaBex.Export
 
             if (IsCurve)
             {
+                // As in the PDF, fewer than two values in Pts1 leave no start point.
+                if (Pts1.Count < 2)
+                    return;
+
                 var path = CreatePath();
                 canvas.Children.Add(path);
                 SetShapeOptions(path, clip, shadow);
@@ -120,7 +124,7 @@ namespace brivaBex.Export
 
             if (SetPdfStrokeOptions(contents))
             {
-                DrawFigure(contents, PaintOp.Stroke);
+                DrawFigure(contents, PaintOp.CloseStroke);
             }
         }
 

@@ -59,6 +59,18 @@ namespace brivaBex.Export.Tests
         }
 
         [Fact]
+        public void StrokesCurvedAreasAndBandsAroundTheirWholeOutline()
+        {
+            RenderedPdf pdf = RenderedPdf.Export(@"{width:200,height:80,shapes:[
+                {type:'area',pts:[10,20,50,10,90,20],crossPos:60,isCurve:true,strokeStyle:'black',lineWidth:4},
+                {type:'rangeShape',pts1:[110,20,150,10,190,20],pts2:[110,60,150,70,190,60],isCurve:true,strokeStyle:'black',lineWidth:4}]}");
+
+            // The edges that close each outline back to its first point.
+            pdf.AssertColor(Color.Black, 10, 40);
+            pdf.AssertColor(Color.Black, 110, 40);
+        }
+
+        [Fact]
         public void FillsCandleBodiesWithThePriceFills()
         {
             RenderedPdf pdf = RenderedPdf.Export(@"{width:100,height:100,shapes:[

@@ -36,6 +36,7 @@ namespace brivaBex.Export.Tests
                 {type:'area',pts:[10,20,50,10,90,20],crossPos:60,fillStyle:'red'},
                 {type:'area',pts:[10,140,50,130,90,140],crossPos:180,isCurve:true,fillStyle:'blue'},
                 {type:'curve',pts:[110,20,150,10,190,20],strokeStyle:'black',lineWidth:4},
+                {type:'curve',pts:[],strokeStyle:'black',lineWidth:4},
                 {type:'polyline',pts:[10,80,50,80,null,null,60,80,90,80],strokeStyle:'black',lineWidth:4},
                 {type:'polyline',pts:[10,100,50,100,null,null,60,100,90,100],nullHandling:'connect',strokeStyle:'black',lineWidth:4},
                 {type:'rangeShape',pts1:[110,70,190,70],pts2:[110,110,190,110],fillStyle:'blue'},
