@@ -105,7 +105,7 @@ namespace brivaBex.Export
                 int b = int.Parse(rgba[2].Trim());
                 // Alpha arrives as a 0..1 fraction and is scaled to a byte, e.g. 0.5 becomes 127.
                 // Fewer than four parts throws.
-                int a = (int)(255 * double.Parse(rgba[3].Trim()));
+                int a = (int)(255 * double.Parse(rgba[3].Trim(), System.Globalization.CultureInfo.InvariantCulture));
                 color = Color.FromArgb((byte)a, (byte)r, (byte)g, (byte)b);
             }
             else
@@ -313,11 +313,11 @@ namespace brivaBex.Export
             if (StrokeDashArray != null && StrokeDashArray.Count>0)
             {
                 var pattern = new List<double>(StrokeDashArray);
-                // An odd trailing dash value is dropped so the PDF pattern keeps whole on/off
-                // pairs.
+                // An odd list is repeated, as the canvas does, so the PDF pattern keeps whole on/off
+                // pairs; [5] becomes [5, 5].
                 if (pattern.Count % 2 == 1)
                 {
-                    pattern.RemoveAt(pattern.Count - 1);
+                    pattern.AddRange(StrokeDashArray);
                 }
                 contents.SetDashLine(pattern.ToArray(), 0);
             }
@@ -415,7 +415,7 @@ namespace brivaBex.Export
                 int r = int.Parse(rgba[0].Trim());
                 int g = int.Parse(rgba[1].Trim());
                 int b = int.Parse(rgba[2].Trim());
-                int a = (int)(255 * double.Parse(rgba[3].Trim()));
+                int a = (int)(255 * double.Parse(rgba[3].Trim(), System.Globalization.CultureInfo.InvariantCulture));
                 color = System.Drawing.Color.FromArgb((byte)a, (byte)r, (byte)g, (byte)b);
             }
             else

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -72,6 +73,9 @@ namespace brivaBex.Export.Tests
         [Fact]
         public void FillsWithGradientsNamedAndTranslucentColours()
         {
+            // Under a culture that writes 0,5, the alpha is still read as the canvas writes it.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             RenderedPdf pdf = RenderedPdf.Export(@"{width:200,height:100,shapes:[
                 {type:'rectangle',x:0,y:0,width:100,height:20,fillStyle:{type:'linearGradient',x0:0,y0:0,x1:1,y1:0,
                     colorStops:[{offset:0,color:'red'},{offset:1,color:'blue'}]}},
@@ -79,6 +83,7 @@ namespace brivaBex.Export.Tests
                     colorStops:[{offset:0,color:'white'},{offset:1,color:'green'}]}},
                 {type:'rectangle',x:120,y:0,width:20,height:20,fillStyle:'Grey'},
                 {type:'rectangle',x:150,y:0,width:20,height:20,fillStyle:'rgba(255, 0, 0, 0.5)'}]}");
+            CultureInfo.CurrentCulture = culture;
 
             pdf.AssertColor(Color.Red, 1, 10);
             pdf.AssertColor(Color.FromArgb(128, 0, 128), 50, 10);
@@ -99,7 +104,10 @@ namespace brivaBex.Export.Tests
 
             pdf.AssertColor(Color.Black, 15, 10);
             pdf.AssertColor(Color.White, 25, 10);
-            pdf.AssertColor(Color.Black, 35, 10);
+            // An odd list is repeated, as on the canvas: 10 on, 10 off, 5 on, 10 off, 10 on.
+            pdf.AssertColor(Color.Black, 32, 10);
+            pdf.AssertColor(Color.White, 37, 10);
+            pdf.AssertColor(Color.Black, 50, 10);
             pdf.AssertColor(Color.Black, 25, 30);
         }
 
