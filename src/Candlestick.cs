@@ -32,8 +32,8 @@ namespace brivaBex.Export
 
             if (FillStyle != null)
                 path.Fill = CreateBrush(FillStyle);
-            bool down = Close < Open;
-            if (down)
+            bool priceUp = Close < Open;
+            if (priceUp)
             {
                 path.Fill = CreateBrush(PriceUpFillStyle);
             }
@@ -136,8 +136,8 @@ namespace brivaBex.Export
 
             object fillStyle;
             // The direction is taken from the raw Open and Close, not the swapped copies.
-            bool down = Close < Open;
-            if (down)
+            bool priceUp = Close < Open;
+            if (priceUp)
             {
                 fillStyle = PriceUpFillStyle;
             }

@@ -101,9 +101,9 @@ namespace brivaBex.Export
             canvas.Children.Add(path);
             SetShapeOptions(path, clip, shadow);
 
-            // Equal open and close count as not down.
-            bool down = Close < Open;
-            if (down)
+            // Canvas y grows downwards, so Close < Open is a rise; equal values count as not up.
+            bool priceUp = Close < Open;
+            if (priceUp)
             {
                 if (PriceUpStrokeStyle != null)
                     path.Stroke = CreateBrush(PriceUpStrokeStyle);
@@ -154,8 +154,8 @@ namespace brivaBex.Export
         public override bool SetPdfStrokeOptions(PdfContents contents)
         {
             string strokeStyle = StrokeStyle;
-            bool down = Close < Open;
-            if (down)
+            bool priceUp = Close < Open;
+            if (priceUp)
             {
                 if (PriceUpStrokeStyle != null)
                     strokeStyle = PriceUpStrokeStyle;
