@@ -178,25 +178,25 @@ namespace brivaBex.Export
 
             // this function is very limited
             bool clockwise = sweepAngle > 0;
-            int startQuatrant = Quatrant(sweepStart, true, clockwise);
-            int endQuatrant = Quatrant(endAngle, false, clockwise);
+            int startQuadrant = Quadrant(sweepStart, true, clockwise);
+            int endQuadrant = Quadrant(endAngle, false, clockwise);
 
             // handle simple but important special case
-            if (startQuatrant == endQuatrant && simple)
+            if (startQuadrant == endQuadrant && simple)
                 AppendPartialArcQuadrant(contents, x, y, width, height, sweepStart, endAngle, pathStart, matrix);
             else
             {
                 // First step: calculate 'middle'...
-                int cur = startQuatrant;
+                int cur = startQuadrant;
                 bool first = true;
                 do
                 {
-                    if (cur == startQuatrant && first)
+                    if (cur == startQuadrant && first)
                     {
                         double α = cur * 90 + (clockwise ? 90 : 0);
                         AppendPartialArcQuadrant(contents, x, y, width, height, sweepStart, α, pathStart, matrix);
                     }
-                    else if (cur == endQuatrant)
+                    else if (cur == endQuadrant)
                     {
                         double α = cur * 90 + (clockwise ? 0 : 90);
                         AppendPartialArcQuadrant(contents, x, y, width, height, α, endAngle, PathStart.Ignore1st, matrix);
@@ -211,7 +211,7 @@ namespace brivaBex.Export
                     // A sweep over 90 degrees that starts and ends in the same quadrant has to go
                     // all the way round, so the first arrival at the end quadrant is passed and
                     // simple is set to stop the next time.
-                    if (cur == endQuatrant && simple)
+                    if (cur == endQuadrant && simple)
                         break;
 
                     simple = true;
@@ -228,7 +228,7 @@ namespace brivaBex.Export
         //=== Helper functions (experimental)==================
         // Gets the quadrant in the range of 0 to 3 where φ points to exactly a quadrants borders are treated specially. Case start==true means that
         // an angle of exactly 360° is treated as being in quadrant 0 (not 3). And if start==false, an of angle exactly 0 is treated as being in quadrant 3. clockwise decides whether the angle increases from 0..90 in the quadrant or decreases.
-        internal int Quatrant(double φ, bool start, bool clockwise)
+        internal int Quadrant(double φ, bool start, bool clockwise)
         {
             System.Diagnostics.Debug.Assert((φ >= 0));
             if (φ > 360) φ -= Math.Floor(φ / 360) * 360;
