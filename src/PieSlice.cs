@@ -126,8 +126,7 @@ namespace brivaBex.Export
                 //Fill or clip first
                 contents.SaveGraphicsState();
 
-                PdfFileWriter.PaintOp paintOp = fillContext.PaintOp;
-                DrawFigure(contents, paintOp);
+                DrawFigure(contents, fillContext.PaintOp);
                 fillContext.DrawShading(contents);
 
                 contents.RestoreGraphicsState();
@@ -144,30 +143,29 @@ namespace brivaBex.Export
             // The partial-arc helper takes degrees, so the radian angles are converted first.
             double startAngle = (RadianToDegree(StartAngle));
             double endAngle = RadianToDegree(EndAngle);
-            double r = (endAngle - startAngle);
+            double sweep = (endAngle - startAngle);
 
             double radius = OuterRadius.HasValue ? OuterRadius.Value : Radius;
             // Negative radii are clamped to zero.
-            double innerRadius = System.Math.Max(0, radius);
-            double diam = 2d * innerRadius;
-            double x = X - innerRadius;
-            double y = Y - innerRadius;
+            double arcRadius = System.Math.Max(0, radius);
+            double diam = 2d * arcRadius;
+            double x = X - arcRadius;
+            double y = Y - arcRadius;
             AppendPartialArc(contents, x, y, diam, diam,
-                startAngle, r, PathStart.MoveTo1st, System.Windows.Media.Matrix.Identity);
+                startAngle, sweep, PathStart.MoveTo1st, System.Windows.Media.Matrix.Identity);
 
             if (InnerRadius.HasValue)
             {
-                double iRadius = InnerRadius.Value;
-                innerRadius = System.Math.Max(0, iRadius);
-                diam = 2d * innerRadius;
+                arcRadius = System.Math.Max(0, InnerRadius.Value);
+                diam = 2d * arcRadius;
 
-                x = X - innerRadius;
-                y = Y - innerRadius;
+                x = X - arcRadius;
+                y = Y - arcRadius;
 
                 // Inner arc is traced backwards from the end angle with a negative sweep so the
                 // outline stays one continuous loop.
                 AppendPartialArc(contents, x, y, diam, diam,
-                    endAngle, -r, PathStart.LineTo1st, System.Windows.Media.Matrix.Identity);
+                    endAngle, -sweep, PathStart.LineTo1st, System.Windows.Media.Matrix.Identity);
             }
             else
             {
