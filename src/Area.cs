@@ -142,8 +142,7 @@ namespace brivaBex.Export
                 //Fill or clip first
                 contents.SaveGraphicsState();
 
-                PdfFileWriter.PaintOp paintOp = fillContext.PaintOp;
-                DrawFigure(contents, paintOp);
+                DrawFigure(contents, fillContext.PaintOp);
                 fillContext.DrawShading(contents);
 
                 contents.RestoreGraphicsState();

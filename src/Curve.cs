@@ -74,8 +74,6 @@ namespace brivaBex.Export
             if (Pts.Count < 2)
                 return;
 
-            PdfFileWriter.PaintOp paintOp;
-
             // An open curve gets no fill pass, so only the stroke options decide whether anything
             // is drawn.
             if (!Closed)
@@ -93,8 +91,7 @@ namespace brivaBex.Export
                     //Fill or clip first
                     contents.SaveGraphicsState();
 
-                    paintOp = fillContext.PaintOp;
-                    DrawFigure(contents, paintOp);
+                    DrawFigure(contents, fillContext.PaintOp);
                     fillContext.DrawShading(contents);
 
                     contents.RestoreGraphicsState();
