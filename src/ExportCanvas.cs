@@ -62,9 +62,7 @@ namespace brivaBex.Export
 
             foreach (var jItem in jShapes)
             {
-                JToken jType = jItem["type"];
-
-                string shapeType = (string)jType;
+                string shapeType = (string)jItem["type"];
 
                 Shape shape = null;
 
@@ -142,18 +140,18 @@ namespace brivaBex.Export
             {               
                 shape.Render(canvas, clip, renderShadows);
 
-                Shadows jShadows = shape as Shadows;
+                Shadows shadows = shape as Shadows;
 
-                if (jShadows != null)
+                if (shadows != null)
                 {
-                    renderShadows = jShadows.RenderShadows;
+                    renderShadows = shadows.RenderShadows;
                 }
 
-                Clip jClip = shape as Clip;
+                Clip clipShape = shape as Clip;
 
-                if (jClip != null)
+                if (clipShape != null)
                 {
-                    clip = jClip.GetClip();
+                    clip = clipShape.GetClip();
                 }
             }
         }
@@ -181,11 +179,11 @@ namespace brivaBex.Export
                     shape.Render(contents);
                 }
 
-                Shadows jShadows = shape as Shadows;
+                Shadows shadows = shape as Shadows;
 
-                if (jShadows != null)
+                if (shadows != null)
                 {
-                    renderShadows = jShadows.RenderShadows;
+                    renderShadows = shadows.RenderShadows;
                 }
             }
         }
