@@ -89,10 +89,6 @@ namespace brivaBex.Export
             {
                 ColorStop colorStop = ColorStops[i];
 
-                GradientStop gradientStop = new GradientStop(
-                    Shape.CreateColor(colorStop.Color),
-                    colorStop.Offset);
-
                 colors.Add(Shape.CreateDColor(colorStop.Color));
             }
 
